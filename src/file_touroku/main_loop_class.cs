@@ -135,11 +135,11 @@ namespace file_touroku
             if (_Form1.radioButton23.Checked)
             {
                 
-                ret = Convert.ToHexString(ComputeBlake3(path));
+                ret = BitConverter.ToString(ComputeBlake3(path)).Replace("-", "");
             }
             if (_Form1.radioButton24.Checked)
             {
-                ret = Convert.ToHexString(ComputeXxHash64(path));
+                ret = BitConverter.ToString(ComputeXxHash64(path)).Replace("-", "");
             }
             if (_Form1.radioButton22.Checked)
             {
