@@ -742,17 +742,17 @@ namespace file_touroku
                             DataRow kekka_data_row = mainDataTable.NewRow();
                             DateTime ts = DateTime.Now;
                             //作成日時を調べるとき
-                            if (_Form1.checkBox3.Checked == true)
+                            if (_Form1.radioButton3.Checked == true)
                             {
                                 ts = System.IO.File.GetCreationTime(path_st);
                             }
                             //最終アクセス日時を調べるとき
-                            if (_Form1.checkBox3.Checked == true)
+                            if (_Form1.radioButton2.Checked == true)
                             {
                                 ts = System.IO.File.GetLastAccessTime(path_st);
                             }
                             //最終更新日時を調べるとき
-                            if (_Form1.checkBox1.Checked == true)
+                            if (_Form1.radioButton1.Checked == true)
                             {
                                 ts = System.IO.File.GetLastWriteTime(path_st);
                             }
