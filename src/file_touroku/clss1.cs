@@ -164,7 +164,7 @@ namespace file_touroku
                     {
                         string path = row.Cells[2].Value.ToString(); //ファイルパス
                         string name = Path.GetFileName(path); //ファイル名取得
-                        string after_path = rep1 + "\\" + name;
+                        string after_path = Path.Combine(rep1, name);
 
 
 
@@ -260,7 +260,7 @@ namespace file_touroku
                     {
                         string path = row.Cells[2].Value.ToString(); //ファイルパス
                         string name = Path.GetFileName(path); //ファイル名取得
-                        string after_path = rep1 + "\\" + name;
+                        string after_path = Path.Combine(rep1, name);
 
                         //もし重複リストにないなら
                         if (begfore_List.Contains(path) == false)
