@@ -111,5 +111,16 @@ namespace file_touroku.Tests
             click_wait(form1, form1.button4, keep + "_noneフォルダが存在しません。");
             Assert.True(File.Exists(dup));
         }
+
+        [Fact]
+        public void after_stop_a_delete_that_does_not_set_the_flag_again_touches_nothing()
+        {
+            using Form1 form1 = inspected("dup.txt", 0, out string keep, out string dup);
+            form1.checkBox10.Checked = true;
+            form1.button2.PerformClick();
+            new del_class(form1).del_func();
+            Assert.True(File.Exists(dup));
+            Assert.DoesNotContain("を削除します。", form1.textBox2.Text);
+        }
     }
 }

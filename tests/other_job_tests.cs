@@ -1,0 +1,66 @@
+using System.IO.Filesystem.Ntfs;
+using System.Reflection;
+using Xunit;
+using static file_touroku.Tests.form_helper;
+
+namespace file_touroku.Tests
+{
+    public class other_job_tests
+    {
+        [Fact]
+        public void benchmark_times_each_hash_then_ends()
+        {
+            string file = file_write(temp_folder(), "a.txt", "hello");
+            using Form1 form1 = form_open();
+            form1.benchi_file = file;
+            new main_loop_class(form1).benchimark_main();
+            string[] lines = form1.textBox2.Lines;
+            Assert.Equal(new[] { "CRC32", "xxHash64", "BLAKE3", "MD5", "SHA1" }, lines.Skip(1).Take(5).Select(x => x.Split(':')[0].Trim()));
+            Assert.Equal("終わりました。", lines[6]);
+        }
+
+        [Fact]
+        public void cmd_listing_output_gives_its_paths()
+        {
+            using Form1 form1 = form_open();
+            string output = "C:\\a\\b.txt\r\nC:\\a\\c d.jpg\r\n\r\nD:\\x.txt\r\n";
+            List<string> list = new reg_chu_Array_class(form1).reg_chu_kan_Array(output, "([a-zA-Z]:\\\\.*)", new List<string>());
+            Assert.Equal(new[] { "C:\\a\\b.txt", "C:\\a\\c d.jpg", "D:\\x.txt" }, list.Select(x => x.Trim()));
+        }
+
+        [Fact]
+        public void ntfs_drive_rejects_a_bad_drive_name()
+        {
+            using Form1 form1 = form_open();
+            form1.radioButton7.Checked = true;
+            form1.TextBox17.Text = "CD";
+            click_wait(form1, form1.button1, "CD 入力されたドライブ名が不正です。");
+        }
+
+        [Fact]
+        public void ntfs_analysis_finds_duplicates_by_size_and_by_size_aggregate()
+        {
+            string folder = temp_folder();
+            byte[] big = new byte[10 * 1024 * 1024];
+            File.WriteAllBytes(Path.Combine(folder, "a.bin"), big);
+            File.WriteAllBytes(Path.Combine(folder, "b.bin"), big);
+            file_write(folder, "c.txt", "hello");
+            string d = file_write(folder, "d.txt", "hello");
+            file_write(folder, "e.txt", "world");
+            DriveInfo drive = new DriveInfo("/");
+            List<INode> nodes = new NtfsReader(drive, RetrieveMode.StandardInformations | RetrieveMode.FileName | RetrieveMode.Streams).GetNodes(folder);
+            using Form1 form1 = form_open();
+            MftDuplicateFinder finder = new MftDuplicateFinder(form1);
+            foreach ((string method, int count) in new[] { ("AnalyzeSimilarity", 4), ("AnalyzeSimilarity_def", 2) })
+            {
+                form1.dataGridView1.DataSource = null;
+                typeof(MftDuplicateFinder).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(finder, new object[] { nodes, drive });
+                Dictionary<string, bool> rows = grid_rows(form1);
+                Assert.Equal(count, rows.Count);
+                Assert.Equal(count / 2, rows.Values.Count(x => x));
+                Assert.Contains(Path.Combine(folder, "b.bin"), rows.Keys);
+                Assert.Equal(count == 4, rows.ContainsKey(d));
+            }
+        }
+    }
+}
