@@ -106,8 +106,8 @@ namespace file_touroku
                 group_make("ファイルの列挙", 285, 290, radioButton5, radioButton6, radioButton4, checkBox9, textBox9, checkBox4, checkBox61, textBox3),
                 group_make("ハッシュ", 285, 145, radioButton18, radioButton21, radioButton22, radioButton23, radioButton24),
                 group_make("日時", 285, 145, radioButton1, radioButton2, radioButton3),
-                group_make("チェックを外して残すもの", 285, 170, radioButton12, radioButton11, radioButton14, radioButton15, textBox10),
-                group_make("オプション", 285, 170, checkBox3, textBox4, checkBox1, textBox1, checkBox5, checkBox8),
+                group_make("チェックを外して残すもの", 285, 180, radioButton12, radioButton11, radioButton14, radioButton15, textBox10),
+                group_make("オプション", 285, 180, checkBox3, textBox4, checkBox1, textBox1, checkBox5, checkBox8),
                 group_make("チェックしたファイル", 576, 200, checkBox10, checkBox6, checkBox7, checkBox11, textBox8, label3, textBox5) });
             FlowLayoutPanel panel2 = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 70 };
             panel2.Controls.AddRange(new Control[] { button1, button2, button3, button4, button5, button6, button7, progressBar1, label1, label2, pictureBox1 });
