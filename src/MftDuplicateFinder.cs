@@ -354,8 +354,8 @@ public class MftDuplicateFinder
         _Form1.Invoke(new del_mes(_Form1.mes1_kansu), "ハッシュ重複ファイルを抽出します。", 2);
         if (_Form1.checkBox3.Checked == true)
         {
-            _Form1.Invoke(new progDelegate(_Form1.prog), 0, 0);
-            _Form1.Invoke(new progDelegate(_Form1.prog), hash_list.Count, 1);
+            _Form1.Invoke(new progDelegate(_Form1.prog), 0, 1);
+            _Form1.Invoke(new progDelegate(_Form1.prog), hash_list.Count, 2);
         }
         cnt2 = 0;
         foreach (string wd in hash_list)
@@ -368,7 +368,7 @@ public class MftDuplicateFinder
                 {
                     if (cnt2 <= hash_list.Count)
                     {
-                        _Form1.Invoke(new progDelegate(_Form1.prog), cnt2, 2);
+                        _Form1.Invoke(new progDelegate(_Form1.prog), cnt2, 3);
                     }
                 }
                 catch (Exception ex)

@@ -44,6 +44,9 @@ namespace file_touroku.Tests
             byte[] big = new byte[10 * 1024 * 1024];
             File.WriteAllBytes(Path.Combine(folder, "a.bin"), big);
             File.WriteAllBytes(Path.Combine(folder, "b.bin"), big);
+            //同じサイズで中身の違う2つ: サイズ2種類、ハッシュ3種類
+            File.WriteAllBytes(Path.Combine(folder, "f.bin"), big.Concat(new byte[] { 1 }).ToArray());
+            File.WriteAllBytes(Path.Combine(folder, "g.bin"), big.Concat(new byte[] { 2 }).ToArray());
             file_write(folder, "c.txt", "hello");
             string d = file_write(folder, "d.txt", "hello");
             file_write(folder, "e.txt", "world");
