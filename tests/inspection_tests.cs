@@ -140,6 +140,24 @@ namespace file_touroku.Tests
         }
 
         [Fact]
+        public void without_the_progress_bar_more_files_than_its_maximum_leave_no_exception_in_the_log()
+        {
+            string folder = temp_folder();
+            foreach (string name in new[] { "a", "b", "c" })
+            {
+                file_write(folder, name + "1.txt", "hello");
+                file_write(folder, name + "2.txt", "world!");
+            }
+            using Form1 form1 = form_open();
+            form1.comboBox1.Text = folder;
+            click_wait(form1, form1.button1);
+            form1.checkBox3.Checked = false;
+            click_wait(form1, form1.button1);
+            Assert.DoesNotContain("Exception", form1.textBox2.Text);
+            Assert.Equal(6, form1.dataGridView1.Rows.Count);
+        }
+
+        [Fact]
         public void each_hash_gives_the_known_digest_of_hello()
         {
             string folder = temp_folder();

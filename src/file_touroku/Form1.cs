@@ -60,6 +60,8 @@ namespace file_touroku
         /// </summary>
         public void prog(int value, int mode)
         {
+            //プログレスバーを表示しない時は触らない
+            if (checkBox3.Checked == false) { return; }
             if (mode == 1)
             {
                 progressBar1.Style = ProgressBarStyle.Blocks;
