@@ -80,6 +80,11 @@ namespace file_touroku.Tests
                 click_wait(form1, form1.button3);
                 Assert.True(File.Exists(dup));
                 Assert.Contains(dup + ":プロテクトで守られたフォルダ内のファイルなので削除しません。", form1.textBox2.Text);
+
+                //保護の正規表現が不正なら削除しない
+                form1.textBox8.Text = "(";
+                click_wait(form1, form1.button3);
+                Assert.True(File.Exists(dup));
             }
 
             using (Form1 form1 = inspected("dup.txt", 3, out string keep, out string dup))
@@ -89,6 +94,11 @@ namespace file_touroku.Tests
                 click_wait(form1, form1.button3);
                 Assert.True(File.Exists(dup));
                 Assert.Contains(dup + ":1日以上前の古いファイルなので削除しません。", form1.textBox2.Text);
+
+                //13時間前は1日以上前ではない
+                File.SetLastWriteTime(dup, DateTime.Now.AddHours(-13));
+                click_wait(form1, form1.button3);
+                Assert.False(File.Exists(dup));
             }
 
             Environment.CurrentDirectory = temp_folder();

@@ -52,7 +52,7 @@ namespace file_touroku
                 //更新日時を取得
                 DateTime lastWriteTime = System.IO.File.GetLastWriteTime(path);
                 //ファイルの更新日時が1日以上前ならファイルを削除しない
-                if (0 < (int)Math.Round((DateTime.Now - lastWriteTime).TotalDays))
+                if (0 < (int)Math.Floor((DateTime.Now - lastWriteTime).TotalDays))
                 {
                     _Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { path + ":1日以上前の古いファイルなので削除しません。", 2 });
                     return;
@@ -74,7 +74,9 @@ namespace file_touroku
                 }
                 catch (Exception e2)
                 {
+                    //保護対象を判定できないので削除しない
                     _Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { e2.Message, 2 });
+                    return;
                 }
             }
 
@@ -300,7 +302,7 @@ namespace file_touroku
                 //更新日時を取得
                 DateTime lastWriteTime = System.IO.File.GetLastWriteTime(path);
                 //ファイルの更新日時が1日以上前ならファイルを移動しない
-                if (0 < (int)Math.Round((DateTime.Now - lastWriteTime).TotalDays))
+                if (0 < (int)Math.Floor((DateTime.Now - lastWriteTime).TotalDays))
                 {
                     _Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { path + ":1日以上前の古いファイルなので移動しません。", 2 });
                     return;
@@ -351,7 +353,7 @@ namespace file_touroku
                 //更新日時を取得
                 DateTime lastWriteTime = System.IO.File.GetLastWriteTime(path);
                 //ファイルの更新日時が1日以上前ならファイルをコピーしない
-                if (0 < (int)Math.Round((DateTime.Now - lastWriteTime).TotalDays))
+                if (0 < (int)Math.Floor((DateTime.Now - lastWriteTime).TotalDays))
                 {
                     _Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { path + ":1日以上前の古いファイルなのでコピーしません。", 2 });
                     return;
