@@ -124,6 +124,14 @@ namespace file_touroku.Tests
             click_wait(form1, form1.button6);
             Assert.Contains(folders[0] + "を取得します", form1.textBox2.Text);
             Assert.Contains(folders[1] + "を取得します", form1.textBox2.Text);
+
+            //1つ目のフォルダで停止しても終わりまで進む
+            form1.textBox2.TextChanged += (sender, e) =>
+            {
+                if (form1.textBox2.Text.Contains(folders[0] + "を取得します")) { form1.button2.PerformClick(); }
+            };
+            click_wait(form1, form1.button6);
+            Assert.DoesNotContain(folders[1] + "を取得します", form1.textBox2.Text);
         }
 
         [Fact]
@@ -179,6 +187,26 @@ namespace file_touroku.Tests
         }
 
         [Fact]
+        public void unreadable_files_of_one_size_are_not_reported_as_duplicates()
+        {
+            string folder = temp_folder();
+            string a = file_write(folder, "a.txt", "hello");
+            string b = file_write(folder, "b.txt", "world");
+            using FileStream lock_a = new FileStream(a, FileMode.Open, FileAccess.Read, FileShare.None);
+            using FileStream lock_b = new FileStream(b, FileMode.Open, FileAccess.Read, FileShare.None);
+            string message = Assert.Throws<IOException>(() => File.ReadAllBytes(a)).Message;
+            using Form1 form1 = form_open();
+            form1.comboBox1.Text = folder;
+            foreach (RadioButton radio in new[] { form1.radioButton18, form1.radioButton21, form1.radioButton22, form1.radioButton23, form1.radioButton24 })
+            {
+                radio.Checked = true;
+                click_wait(form1, form1.button1);
+                Assert.Contains(message, form1.textBox2.Text);
+                Assert.Contains("重複ファイルは無いです。", form1.textBox2.Text);
+            }
+        }
+
+        [Fact]
         public void regex_keeps_or_checks_the_matching_path()
         {
             string folder = temp_folder();
@@ -219,6 +247,12 @@ namespace file_touroku.Tests
                 click_wait(form1, form1.button1);
                 Assert.Equal(new[] { a, b, c }, grid_rows(form1).Keys.OrderBy(x => x));
             }
+
+            //不正な正規表現は知らせて終わる
+            form1.checkBox61.Checked = true;
+            form1.textBox3.Text = "(";
+            click_wait(form1, form1.button1);
+            Assert.Contains(Assert.Throws<ArgumentException>(() => new System.Text.RegularExpressions.Regex("(")).Message, form1.textBox2.Text);
         }
     }
 }

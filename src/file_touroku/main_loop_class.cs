@@ -74,7 +74,7 @@ namespace file_touroku
                 }
                 catch (Exception e)
                 {
-
+                    this._Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { e.Message, 2 });
                 }
             }
             if (_Form1.radioButton21.Checked)
@@ -95,6 +95,7 @@ namespace file_touroku
                 }
                 catch (System.Exception e)
                 {
+                    this._Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { e.Message, 2 });
                 }
                 finally
                 {
@@ -134,12 +135,25 @@ namespace file_touroku
             }
             if (_Form1.radioButton23.Checked)
             {
-                
-                ret = BitConverter.ToString(ComputeBlake3(path)).Replace("-", "");
+                try
+                {
+                    ret = BitConverter.ToString(ComputeBlake3(path)).Replace("-", "");
+                }
+                catch (System.Exception e)
+                {
+                    this._Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { e.Message, 2 });
+                }
             }
             if (_Form1.radioButton24.Checked)
             {
-                ret = BitConverter.ToString(ComputeXxHash64(path)).Replace("-", "");
+                try
+                {
+                    ret = BitConverter.ToString(ComputeXxHash64(path)).Replace("-", "");
+                }
+                catch (System.Exception e)
+                {
+                    this._Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { e.Message, 2 });
+                }
             }
             if (_Form1.radioButton22.Checked)
             {
@@ -599,10 +613,19 @@ namespace file_touroku
                 if (_Form1.checkBox61.Checked)
                 {
                     string input = this._Form1.textBox3.Text;   // チェック対象
-                    bool isMatch = Regex.IsMatch(path, input, RegexOptions.IgnoreCase);
-                    if (!isMatch)
+                    try
                     {
-                        continue;
+                        bool isMatch = Regex.IsMatch(path, input, RegexOptions.IgnoreCase);
+                        if (!isMatch)
+                        {
+                            continue;
+                        }
+                    }
+                    catch (System.Exception e)
+                    {
+                        //正規表現が不正なら検査しない
+                        this._Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { e.Message, 2 });
+                        return;
                     }
                 }
 
@@ -731,6 +754,8 @@ namespace file_touroku
                             //あったバイト数
                             int size_int = for_kvp.Value;
                             string hash_st = hash_get(path_st);
+                            //読めなかったファイルは重複として扱わない
+                            if (hash_st.Equals("")) { continue; }
                             //二度目のハッシュ
                             if (!hash_array.Contains(hash_st))
                             {
@@ -1116,7 +1141,7 @@ namespace file_touroku
 
                             if (_Form1.stop_flag == false)
                             {
-                                return;
+                                break;
                             }
 
                             List<string> Files_Arraylists = new List<string>();
@@ -1127,7 +1152,7 @@ namespace file_touroku
 
                             if (_Form1.stop_flag == false)
                             {
-                                return;
+                                break;
                             }
                             //中身の操作
                             table_insert(Files_Arraylists);
@@ -1582,10 +1607,19 @@ namespace file_touroku
                         {
                             string input = this._Form1.textBox3.Text;   // チェック対象
 
-                            bool isMatch = Regex.IsMatch(path_st2, input, RegexOptions.IgnoreCase);
-                            if (!isMatch)
+                            try
                             {
-                                continue;
+                                bool isMatch = Regex.IsMatch(path_st2, input, RegexOptions.IgnoreCase);
+                                if (!isMatch)
+                                {
+                                    continue;
+                                }
+                            }
+                            catch (System.Exception e)
+                            {
+                                //正規表現が不正なら列挙しない
+                                this._Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { e.Message, 2 });
+                                return Files_Arraylists;
                             }
 
                         }
@@ -1623,10 +1657,19 @@ namespace file_touroku
                     {
                         string input = this._Form1.textBox3.Text;   // チェック対象
 
-                        bool isMatch = Regex.IsMatch(fileName, input, RegexOptions.IgnoreCase);
-                        if (!isMatch)
+                        try
                         {
-                            continue;
+                            bool isMatch = Regex.IsMatch(fileName, input, RegexOptions.IgnoreCase);
+                            if (!isMatch)
+                            {
+                                continue;
+                            }
+                        }
+                        catch (System.Exception e)
+                        {
+                            //正規表現が不正なら列挙しない
+                            this._Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { e.Message, 2 });
+                            return Files_Arraylists;
                         }
 
                     }
@@ -1656,10 +1699,19 @@ namespace file_touroku
                     {
                         string input = this._Form1.textBox3.Text;   // チェック対象
 
-                        bool isMatch = Regex.IsMatch(fileName, input, RegexOptions.IgnoreCase);
-                        if (!isMatch)
+                        try
                         {
-                            continue;
+                            bool isMatch = Regex.IsMatch(fileName, input, RegexOptions.IgnoreCase);
+                            if (!isMatch)
+                            {
+                                continue;
+                            }
+                        }
+                        catch (System.Exception e)
+                        {
+                            //正規表現が不正なら列挙しない
+                            this._Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { e.Message, 2 });
+                            return Files_Arraylists;
                         }
 
                     }
