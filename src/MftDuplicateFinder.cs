@@ -118,7 +118,11 @@ public class MftDuplicateFinder
         }
         catch (Exception ex)
         {
+            //ドライブを読めなかったので解析しない
             _Form1.Invoke(new del_mes(_Form1.mes1_kansu), ex.Message, 2);
+            _Form1.Invoke(new del_mes(_Form1.mes1_kansu), "終わりました。", 2);
+            _Form1.end_flag = true;
+            return;
         }
         if (_Form1.checkBox2.Checked == true)
         {
@@ -179,14 +183,14 @@ public class MftDuplicateFinder
         dataTable1.Columns.Add("path", typeof(string));
         dataTable1.Columns.Add("hash", typeof(string));
         dataTable1.Columns.Add("date", typeof(DateTime));
-        dataTable1.Columns.Add("size", typeof(int));
+        dataTable1.Columns.Add("size", typeof(long));
 
         dt.Columns.Add("check", typeof(bool));
         dt.Columns.Add("name", typeof(string));
         dt.Columns.Add("path", typeof(string));
         dt.Columns.Add("hash", typeof(string));
         dt.Columns.Add("date", typeof(DateTime));
-        dt.Columns.Add("size", typeof(int));
+        dt.Columns.Add("size", typeof(long));
 
         int all = 0;
         int cnt1, cnt2;
@@ -272,11 +276,20 @@ public class MftDuplicateFinder
                         {
                             //ファイル名にフィルターする。
                             string filter = _Form1.textBox3.Text;
-                            if (Regex.IsMatch(fileName, filter, RegexOptions.IgnoreCase) == false) { continue; }
+                            try
+                            {
+                                if (Regex.IsMatch(fileName, filter, RegexOptions.IgnoreCase) == false) { continue; }
+                            }
+                            catch (Exception ex)
+                            {
+                                //フィルターが不正なら解析しない
+                                _Form1.Invoke(new del_mes(_Form1.mes1_kansu), ex.Message, 2);
+                                return;
+                            }
                         }
                         //日付取得
                         DateTime date = DateTime.Now;
-                        int size = 0;
+                        long size = 0;
                         try
                         {
                             if (_Form1.radioButton2.Checked == true)
@@ -291,7 +304,7 @@ public class MftDuplicateFinder
                             {
                                 date = node_folder.CreationTime;
                             }
-                            size = (int)node_folder.Size;  //容量
+                            size = (long)node_folder.Size;  //容量
                         }
                         catch (Exception ex)
                         {
@@ -419,13 +432,13 @@ public class MftDuplicateFinder
                     cnt++;
                     string path = "";
                     string fileName = "";
-                    int size = 0;
+                    long size = 0;
                     DateTime date = DateTime.Now;
                     try
                     {
                         path = item["path"].ToString();
                         fileName = item["name"].ToString();
-                        size = (int)item["size"];
+                        size = (long)item["size"];
                         date = DateTime.Parse(item["date"].ToString());
                     }
                     catch (Exception ex)
@@ -485,7 +498,7 @@ public class MftDuplicateFinder
         dataTable1.Columns.Add("path", typeof(string));
         dataTable1.Columns.Add("hash", typeof(string));
         dataTable1.Columns.Add("date", typeof(DateTime));
-        dataTable1.Columns.Add("size", typeof(int));
+        dataTable1.Columns.Add("size", typeof(long));
 
         System.Data.DataColumn dataColumn2 = new System.Data.DataColumn();
         dataColumn2.ColumnName = "path";
@@ -497,11 +510,11 @@ public class MftDuplicateFinder
         dt.Columns.Add(dataColumn2);
         dt.Columns.Add("hash", typeof(string));
         dt.Columns.Add("date", typeof(DateTime));
-        dt.Columns.Add("size", typeof(int));
+        dt.Columns.Add("size", typeof(long));
 
         Dictionary<string, DateTime> dictionary_date = new Dictionary<string, DateTime>();
-        List<int> check_size = new List<int>();
-        Dictionary<string, int> dictionary1 = new Dictionary<string, int>();
+        List<long> check_size = new List<long>();
+        Dictionary<string, long> dictionary1 = new Dictionary<string, long>();
         //ドライブの総ファイル数取得
         if (_Form1.checkBox3.Checked == true)
         {
@@ -576,7 +589,16 @@ public class MftDuplicateFinder
                 string fileName = wd.Name;
                 if (_Form1.checkBox61.Checked == true)
                 {
-                    if (Regex.IsMatch(fileName, _Form1.textBox3.Text, RegexOptions.IgnoreCase) == false) { continue; }
+                    try
+                    {
+                        if (Regex.IsMatch(fileName, _Form1.textBox3.Text, RegexOptions.IgnoreCase) == false) { continue; }
+                    }
+                    catch (Exception ex)
+                    {
+                        //フィルターが不正なら解析しない
+                        _Form1.Invoke(new del_mes(_Form1.mes1_kansu), ex.Message, 2);
+                        return;
+                    }
                 }
                 if (_Form1.checkBox1.Checked == true)
                 {
@@ -596,12 +618,12 @@ public class MftDuplicateFinder
                         break;
                     }
                 }
-                int size = 0;
+                long size = 0;
                 string path = "";
                 try
                 {
                     path = wd.FullName;  //ファイルのフルパス
-                    size = (int)wd.Size;  //容量
+                    size = (long)wd.Size;  //容量
                 }
                 catch (Exception ex)
                 {
@@ -662,7 +684,7 @@ public class MftDuplicateFinder
         }
         cnt1 = 0;
         cnt2 = 0;
-        foreach (int get_size in check_size)
+        foreach (long get_size in check_size)
         {
             if (_Form1.stop_flag == false) { return; }
             cnt1++;
@@ -681,7 +703,7 @@ public class MftDuplicateFinder
                 }
             }
             int count = 0;
-            IEnumerable<KeyValuePair<string, int>> query = null;
+            IEnumerable<KeyValuePair<string, long>> query = null;
             try
             {
                 query = dictionary1.Where(x => x.Value == get_size);
@@ -697,7 +719,7 @@ public class MftDuplicateFinder
             {
                 if (count > 1)
                 {
-                    foreach (KeyValuePair<string, int> item in query)
+                    foreach (KeyValuePair<string, long> item in query)
                     {
                         if (_Form1.stop_flag == false) { return; }
                         string path = "";
@@ -712,7 +734,7 @@ public class MftDuplicateFinder
 
                         if (Regex.IsMatch(path, @"[a-zA-Z]:\\\$.*", RegexOptions.IgnoreCase) == false)
                         {
-                            int size = 0;
+                            long size = 0;
                             DateTime date = DateTime.Now;
                             try
                             {
@@ -836,14 +858,14 @@ public class MftDuplicateFinder
                         cnt++;
                         string path = "";
                         string name = "";
-                        int size = 0;
+                        long size = 0;
                         DateTime date = DateTime.Now;
 
                         try
                         {
                             path = item["path"].ToString();
                             name = System.IO.Path.GetFileName(path);
-                            size = (int)item["size"];
+                            size = (long)item["size"];
                             date = DateTime.Parse(item["date"].ToString());
                         }
                         catch (Exception ex)

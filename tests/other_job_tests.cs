@@ -35,6 +35,10 @@ namespace file_touroku.Tests
             form1.radioButton7.Checked = true;
             form1.TextBox17.Text = "CD";
             click_wait(form1, form1.button1, "CD 入力されたドライブ名が不正です。");
+            //読めないドライブは解析しない
+            form1.TextBox17.Text = "C";
+            click_wait(form1, form1.button1);
+            Assert.DoesNotContain("ドライブ内のファイル総数", form1.textBox2.Text);
         }
 
         [Fact]
@@ -50,6 +54,12 @@ namespace file_touroku.Tests
             file_write(folder, "c.txt", "hello");
             string d = file_write(folder, "d.txt", "hello");
             file_write(folder, "e.txt", "world");
+            //2GBから4GBのファイル (中身の無いスパースファイル)
+            foreach ((string name, long length) in new[] { ("h.bin", 3L << 30), ("i.bin", (3L << 30) + 1) })
+            {
+                using FileStream fs = File.Create(Path.Combine(folder, name));
+                fs.SetLength(length);
+            }
             DriveInfo drive = new DriveInfo("/");
             List<INode> nodes = new NtfsReader(drive, RetrieveMode.StandardInformations | RetrieveMode.FileName | RetrieveMode.Streams).GetNodes(folder);
             using Form1 form1 = form_open();
@@ -63,6 +73,17 @@ namespace file_touroku.Tests
                 Assert.Equal(count / 2, rows.Values.Count(x => x));
                 Assert.Contains(Path.Combine(folder, "b.bin"), rows.Keys);
                 Assert.Equal(count == 4, rows.ContainsKey(d));
+            }
+            Assert.Contains("サイズ重複数:5", form1.textBox2.Text);
+
+            //不正なフィルターは知らせて終わる
+            form1.checkBox61.Checked = true;
+            form1.textBox3.Text = "(";
+            foreach (string method in new[] { "AnalyzeSimilarity", "AnalyzeSimilarity_def" })
+            {
+                form1.textBox2.Clear();
+                typeof(MftDuplicateFinder).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(finder, new object[] { nodes, drive });
+                Assert.Contains(Assert.Throws<ArgumentException>(() => new System.Text.RegularExpressions.Regex("(")).Message, form1.textBox2.Text);
             }
         }
     }
