@@ -371,7 +371,7 @@ public class MftDuplicateFinder
             _Form1.Invoke(new progDelegate(_Form1.prog), hash_list.Count, 2);
         }
         cnt2 = 0;
-        foreach (string wd in hash_list)
+        foreach (string hash in hash_list)
         {
             if (_Form1.stop_flag == false) { return; }
             cnt2++;
@@ -390,7 +390,6 @@ public class MftDuplicateFinder
                 }
             }
 
-            string hash = wd.ToString();
             System.Data.OrderedEnumerableRowCollection<System.Data.DataRow> query = null;
             int count = 0;
 

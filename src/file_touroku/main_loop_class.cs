@@ -34,8 +34,7 @@ namespace file_touroku
 
             Blake3.Hash hash = hasher.Finalize();
 
-            ReadOnlySpan<byte> span = hash.AsSpan();   // 固定長なら
-            return span.ToArray();
+            return hash.AsSpan().ToArray();
         }
         static byte[] ComputeXxHash64(string filePath)
         {
@@ -70,7 +69,7 @@ namespace file_touroku
                     CRC32 crc32 = new CRC32();
 
                     uint crc_32 = crc32.Calc(data);
-                    ret = Convert.ToString((long)crc_32, 16).ToString();
+                    ret = Convert.ToString(crc_32, 16);
                 }
                 catch (Exception e)
                 {
