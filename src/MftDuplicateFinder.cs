@@ -170,7 +170,7 @@ public class MftDuplicateFinder
     private void AnalyzeSimilarity_def(IEnumerable<INode> nodes, DriveInfo driveInfo)
     {
         IDictionary<ulong, List<INode>> lookup = Algorithms.AggregateBySize(nodes, 10 * 1024 * 1024);
-        System.Data.DataTable dataTable1 = new System.Data.DataTable("table1");
+        System.Data.DataTable mainDataTable = new System.Data.DataTable("table1");
         System.Data.DataTable dt = new System.Data.DataTable("table2");
 
         //lookupをリストに変換して降順にソートする
@@ -179,11 +179,11 @@ public class MftDuplicateFinder
         list_s.Reverse();
 
         List<string> hash_list = new List<string>();
-        dataTable1.Columns.Add("name", typeof(String));
-        dataTable1.Columns.Add("path", typeof(string));
-        dataTable1.Columns.Add("hash", typeof(string));
-        dataTable1.Columns.Add("date", typeof(DateTime));
-        dataTable1.Columns.Add("size", typeof(long));
+        mainDataTable.Columns.Add("name", typeof(String));
+        mainDataTable.Columns.Add("path", typeof(string));
+        mainDataTable.Columns.Add("hash", typeof(string));
+        mainDataTable.Columns.Add("date", typeof(DateTime));
+        mainDataTable.Columns.Add("size", typeof(long));
 
         dt.Columns.Add("check", typeof(bool));
         dt.Columns.Add("name", typeof(string));
@@ -195,10 +195,10 @@ public class MftDuplicateFinder
         int all = 0;
         int cnt1, cnt2;
         //ドライブの総ファイル数取得
-        foreach (INode wd in nodes)
+        foreach (INode node in nodes)
         {
             if (_Form1.stop_flag == false) { return; }
-            if ((wd.Attributes & System.IO.FileAttributes.Directory) == 0)
+            if ((node.Attributes & System.IO.FileAttributes.Directory) == 0)
             {
                 all++;
             }
@@ -262,16 +262,16 @@ public class MftDuplicateFinder
                 }
             }
 
-            List<INode> wd = lookup[key];
-            if (wd.Count > 1)
+            List<INode> size_nodes = lookup[key];
+            if (size_nodes.Count > 1)
             {
-                foreach (INode node_folder in wd)
+                foreach (INode node in size_nodes)
                 {
                     if (_Form1.stop_flag == false) { return; }
-                    if ((node_folder.Attributes & System.IO.FileAttributes.Directory) == 0)
+                    if ((node.Attributes & System.IO.FileAttributes.Directory) == 0)
                     {
-                        string path = node_folder.FullName;  //ファイルのフルパス
-                        string fileName = node_folder.Name;  // ファイル名
+                        string path = node.FullName;  //ファイルのフルパス
+                        string fileName = node.Name;  // ファイル名
                         if (_Form1.checkBox61.Checked == true)
                         {
                             //ファイル名にフィルターする。
@@ -294,17 +294,17 @@ public class MftDuplicateFinder
                         {
                             if (_Form1.radioButton2.Checked == true)
                             {
-                                date = node_folder.LastAccessTime;
+                                date = node.LastAccessTime;
                             }
                             if (_Form1.radioButton1.Checked == true)
                             {
-                                date = node_folder.LastChangeTime;
+                                date = node.LastChangeTime;
                             }
                             if (_Form1.radioButton3.Checked == true)
                             {
-                                date = node_folder.CreationTime;
+                                date = node.CreationTime;
                             }
-                            size = (long)node_folder.Size;  //容量
+                            size = (long)node.Size;  //容量
                         }
                         catch (Exception ex)
                         {
@@ -320,7 +320,7 @@ public class MftDuplicateFinder
                             hash_list.Add(hash);
                         }
 
-                        System.Data.DataRow dr1 = dataTable1.NewRow();
+                        System.Data.DataRow dr1 = mainDataTable.NewRow();
                         try
                         {
                             dr1["name"] = fileName;
@@ -328,7 +328,7 @@ public class MftDuplicateFinder
                             dr1["hash"] = hash;
                             dr1["date"] = date;
                             dr1["size"] = size;
-                            dataTable1.Rows.Add(dr1);
+                            mainDataTable.Rows.Add(dr1);
                         }
                         catch (Exception ex)
                         {
@@ -339,11 +339,11 @@ public class MftDuplicateFinder
                 if (_Form1.stop_flag == false) { return; }
                 if (_Form1.checkBox1.Checked == true)
                 {
-                    int interval1 = 10000;
-                    string interval1_text = _Form1.textBox1.Text;
+                    int limit = 10000;
+                    string limit_text = _Form1.textBox1.Text;
                     try
                     {
-                        interval1 = Int32.Parse(interval1_text);
+                        limit = Int32.Parse(limit_text);
                     }
                     catch (Exception ex)
                     {
@@ -351,7 +351,7 @@ public class MftDuplicateFinder
                         _Form1.Invoke(new del_mes(_Form1.mes1_kansu), "ドライブの一括取得で取得リミット数に数値以外の文字列があるように思われます。", 2);
                     }
 
-                    if (cnt1 > interval1)
+                    if (cnt1 > limit)
                     {
                         break;
                     }
@@ -398,7 +398,7 @@ public class MftDuplicateFinder
                 if (_Form1.radioButton12.Checked == true)
                 {
                     query =
-                    from x in dataTable1.AsEnumerable()
+                    from x in mainDataTable.AsEnumerable()
                     where x["hash"].ToString() == hash
                     orderby x["date"]
                     select x;
@@ -407,13 +407,13 @@ public class MftDuplicateFinder
                 if (_Form1.radioButton11.Checked == true)
                 {
                     query =
-                    from x in dataTable1.AsEnumerable()
+                    from x in mainDataTable.AsEnumerable()
                     where x["hash"].ToString() == hash
                     orderby x["date"] descending
                     select x;
                 }
 
-                count = (from x in dataTable1.AsEnumerable()
+                count = (from x in mainDataTable.AsEnumerable()
                          where x["hash"].ToString() == hash
                          select x).Count();
             }
@@ -490,30 +490,30 @@ public class MftDuplicateFinder
     {
         List<string> temp = new List<string>();
 
-        System.Data.DataTable dataTable1 = new System.Data.DataTable("table1");
+        System.Data.DataTable mainDataTable = new System.Data.DataTable("table1");
         System.Data.DataTable dt = new System.Data.DataTable("table2");
         List<string> hash_pool = new List<string>();
-        dataTable1.Columns.Add("name", typeof(String));
-        dataTable1.Columns.Add("path", typeof(string));
-        dataTable1.Columns.Add("hash", typeof(string));
-        dataTable1.Columns.Add("date", typeof(DateTime));
-        dataTable1.Columns.Add("size", typeof(long));
+        mainDataTable.Columns.Add("name", typeof(String));
+        mainDataTable.Columns.Add("path", typeof(string));
+        mainDataTable.Columns.Add("hash", typeof(string));
+        mainDataTable.Columns.Add("date", typeof(DateTime));
+        mainDataTable.Columns.Add("size", typeof(long));
 
-        System.Data.DataColumn dataColumn2 = new System.Data.DataColumn();
-        dataColumn2.ColumnName = "path";
-        dataColumn2.Unique = true;
-        dataColumn2.DataType = typeof(string);
+        System.Data.DataColumn path_column = new System.Data.DataColumn();
+        path_column.ColumnName = "path";
+        path_column.Unique = true;
+        path_column.DataType = typeof(string);
 
         dt.Columns.Add("check", typeof(bool));
         dt.Columns.Add("name", typeof(string));
-        dt.Columns.Add(dataColumn2);
+        dt.Columns.Add(path_column);
         dt.Columns.Add("hash", typeof(string));
         dt.Columns.Add("date", typeof(DateTime));
         dt.Columns.Add("size", typeof(long));
 
         Dictionary<string, DateTime> dictionary_date = new Dictionary<string, DateTime>();
         List<long> check_size = new List<long>();
-        Dictionary<string, long> dictionary1 = new Dictionary<string, long>();
+        Dictionary<string, long> dictionary_size = new Dictionary<string, long>();
         //ドライブの総ファイル数取得
         if (_Form1.checkBox3.Checked == true)
         {
@@ -524,10 +524,10 @@ public class MftDuplicateFinder
 
         int all = 0;
         if (_Form1.stop_flag == false) { return; }
-        foreach (INode wd in nodes)
+        foreach (INode node in nodes)
         {
             if (_Form1.stop_flag == false) { return; }
-            if ((wd.Attributes & System.IO.FileAttributes.Directory) == 0)
+            if ((node.Attributes & System.IO.FileAttributes.Directory) == 0)
             {
                 all++;
             }
@@ -547,7 +547,7 @@ public class MftDuplicateFinder
         int cnt1 = 0;
         int cnt2 = 0;
         if (_Form1.stop_flag == false) { return; }
-        foreach (INode wd in nodes)
+        foreach (INode node in nodes)
         {
             if (_Form1.stop_flag == false) { return; }
             cnt2++;
@@ -583,9 +583,9 @@ public class MftDuplicateFinder
                     }
                 }
             }
-            if ((wd.Attributes & System.IO.FileAttributes.Directory) == 0)
+            if ((node.Attributes & System.IO.FileAttributes.Directory) == 0)
             {
-                string fileName = wd.Name;
+                string fileName = node.Name;
                 if (_Form1.checkBox61.Checked == true)
                 {
                     try
@@ -601,18 +601,18 @@ public class MftDuplicateFinder
                 }
                 if (_Form1.checkBox1.Checked == true)
                 {
-                    int interval1 = 10000;
-                    string interval1_text = _Form1.textBox1.Text;
+                    int limit = 10000;
+                    string limit_text = _Form1.textBox1.Text;
                     try
                     {
-                        interval1 = Int32.Parse(interval1_text);
+                        limit = Int32.Parse(limit_text);
                     }
                     catch (Exception ex)
                     {
                         _Form1.Invoke(new del_mes(_Form1.mes1_kansu), ex.Message, 2);
                         _Form1.Invoke(new del_mes(_Form1.mes1_kansu), "ドライブの一括取得で取得リミット数に数値以外の文字列があるように思われます。", 2);
                     }
-                    if (cnt2 > interval1)
+                    if (cnt2 > limit)
                     {
                         break;
                     }
@@ -621,8 +621,8 @@ public class MftDuplicateFinder
                 string path = "";
                 try
                 {
-                    path = wd.FullName;  //ファイルのフルパス
-                    size = (long)wd.Size;  //容量
+                    path = node.FullName;  //ファイルのフルパス
+                    size = (long)node.Size;  //容量
                 }
                 catch (Exception ex)
                 {
@@ -631,7 +631,7 @@ public class MftDuplicateFinder
 
                 if (size != 0 && size >= 0)
                 {
-                    dictionary1.Add(path, size);
+                    dictionary_size.Add(path, size);
                     if (check_size.Contains(size) == false)
                     {
                         check_size.Add(size);
@@ -639,15 +639,15 @@ public class MftDuplicateFinder
                     DateTime date = DateTime.Now;
                     if (_Form1.radioButton2.Checked == true)
                     {
-                        date = wd.LastAccessTime;
+                        date = node.LastAccessTime;
                     }
                     if (_Form1.radioButton1.Checked == true)
                     {
-                        date = wd.LastChangeTime;
+                        date = node.LastChangeTime;
                     }
                     if (_Form1.radioButton3.Checked == true)
                     {
-                        date = wd.CreationTime;
+                        date = node.CreationTime;
                     }
 
                     dictionary_date.Add(path, date);
@@ -705,9 +705,9 @@ public class MftDuplicateFinder
             IEnumerable<KeyValuePair<string, long>> query = null;
             try
             {
-                query = dictionary1.Where(x => x.Value == get_size);
+                query = dictionary_size.Where(x => x.Value == get_size);
 
-                count = dictionary1.Where(x => x.Value == get_size).Count();
+                count = dictionary_size.Where(x => x.Value == get_size).Count();
             }
             catch (Exception ex)
             {
@@ -753,14 +753,14 @@ public class MftDuplicateFinder
                             {
                                 hash_pool.Add(hash);
                             }
-                            System.Data.DataRow dr1 = dataTable1.NewRow();
+                            System.Data.DataRow dr1 = mainDataTable.NewRow();
                             try
                             {
                                 dr1["path"] = path;
                                 dr1["hash"] = hash;
                                 dr1["date"] = date;
                                 dr1["size"] = size;
-                                dataTable1.Rows.Add(dr1);
+                                mainDataTable.Rows.Add(dr1);
                             }
                             catch (Exception ex)
                             {
@@ -823,7 +823,7 @@ public class MftDuplicateFinder
                 if (_Form1.radioButton12.Checked == true)
                 {
                     query =
-                    from x in dataTable1.AsEnumerable()
+                    from x in mainDataTable.AsEnumerable()
                     where x["hash"].ToString() == hash_st
                     orderby x["date"]
                     select x;
@@ -832,13 +832,13 @@ public class MftDuplicateFinder
                 if (_Form1.radioButton11.Checked == true)
                 {
                     query =
-                    from x in dataTable1.AsEnumerable()
+                    from x in mainDataTable.AsEnumerable()
                     where x["hash"].ToString() == hash_st
                     orderby x["date"] descending
                     select x;
                 }
 
-                count = (from x in dataTable1.AsEnumerable()
+                count = (from x in mainDataTable.AsEnumerable()
                          where x["hash"].ToString() == hash_st
                          select x).Count();
             }
