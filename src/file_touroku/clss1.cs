@@ -140,17 +140,17 @@ namespace file_touroku
         public void copy_func()
         {
             //フォルダ名を文字列型にした枠のを代入
-            string rep1 = _Form1.textBox5.Text;
+            string after_folder = _Form1.textBox5.Text;
 
-            if (string.IsNullOrEmpty(rep1))
+            if (string.IsNullOrEmpty(after_folder))
             {
-                _Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { rep1 + "フォルダが空です。", 2 });
+                _Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { after_folder + "フォルダが空です。", 2 });
                 return;
             }
             //指定したフォルダが存在しない場合
-            if (Directory.Exists(rep1) == false)
+            if (Directory.Exists(after_folder) == false)
             {
-                _Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { rep1 + "フォルダが存在しません。", 2 });
+                _Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { after_folder + "フォルダが存在しません。", 2 });
                 return;
             }
             foreach (DataGridViewRow row in _Form1.dataGridView1.Rows)
@@ -166,7 +166,7 @@ namespace file_touroku
                     {
                         string path = row.Cells[2].Value.ToString(); //ファイルパス
                         string name = Path.GetFileName(path); //ファイル名取得
-                        string after_path = Path.Combine(rep1, name);
+                        string after_path = Path.Combine(after_folder, name);
 
 
 
@@ -192,17 +192,17 @@ namespace file_touroku
             begfore_List = new List<string>();
 
             //フォルダ名を文字列型にした枠のを代入
-            string rep1 = _Form1.textBox5.Text;
+            string after_folder = _Form1.textBox5.Text;
 
-            if (string.IsNullOrEmpty(rep1))
+            if (string.IsNullOrEmpty(after_folder))
             {
-                _Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { rep1 + "フォルダが空です。", 2 });
+                _Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { after_folder + "フォルダが空です。", 2 });
                 return;
             }
             //指定したフォルダが存在しない場合
-            if (Directory.Exists(rep1) == false)
+            if (Directory.Exists(after_folder) == false)
             {
-                _Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { rep1 + "フォルダが存在しません。", 2 });
+                _Form1.Invoke(new del_mes(_Form1.mes1_kansu), new object[] { after_folder + "フォルダが存在しません。", 2 });
                 return;
             }
             int index2 = 0; //ｐｒｏｇバーのインデックス
@@ -262,7 +262,7 @@ namespace file_touroku
                     {
                         string path = row.Cells[2].Value.ToString(); //ファイルパス
                         string name = Path.GetFileName(path); //ファイル名取得
-                        string after_path = Path.Combine(rep1, name);
+                        string after_path = Path.Combine(after_folder, name);
 
                         //もし重複リストにないなら
                         if (begfore_List.Contains(path) == false)
